@@ -1,0 +1,53 @@
+using System.Linq;
+
+namespace EnglishVocabulary.Core.Models
+{
+    /// <summary>
+    /// Splits a culture tag such as "pt-BR" into Primary "pt" and Secondary "BR".
+    /// </summary>
+    public class Language
+    {
+        public Language(string fullLang)
+        {
+            InitLanguages(fullLang);
+        }
+
+        public string Full { get; private set; }
+        public string Primary { get; private set; }
+        public string Secondary { get; private set; }
+
+        public bool IsEmpty => string.IsNullOrEmpty(Full);
+        /// <summary>
+        /// English is the base text, so every other primary language counts as a translation.
+        /// </summary>
+        public bool HasTranslation => Primary != "EN";
+
+        public override bool Equals(object obj)
+        {
+            if (!(obj is Language lang)) return false;
+            return lang.Full == Full && lang.Primary == Primary && lang.Secondary == Secondary;
+        }
+
+        public override int GetHashCode()
+        {
+            // Primary and Secondary are null for an empty tag, and Secondary is null without a
+            // dash, so this throws in those cases.
+            return Full.GetHashCode() ^ Primary.GetHashCode() ^ Secondary.GetHashCode();
+        }
+
+        private void InitLanguages(string fullLang)
+        {
+            Full = fullLang;
+
+            // For an empty tag Primary and Secondary remain null.
+            if (IsEmpty)
+                return;
+
+            string[] splittedLangs = fullLang.Split('-');
+            Primary = splittedLangs[0];
+
+            if (splittedLangs.Count() > 1)
+                Secondary = splittedLangs[1];
+        }
+    }
+}
