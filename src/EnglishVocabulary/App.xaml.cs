@@ -2,6 +2,7 @@ using EnglishVocabulary.Core.Ioc;
 using EnglishVocabulary.Core.Services;
 using EnglishVocabulary.Core.Views;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 [assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace EnglishVocabulary
