@@ -1,0 +1,106 @@
+// Stand-in for the phone's Xamarin.Forms platform layer (what Forms.Init installs on Android or
+// iOS): the main thread, timers, named sizes and the screen. It draws nothing.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace Stubs
+{
+    internal class PlatformServices : IPlatformServices
+    {
+        // The calling thread is the main thread.
+        public bool IsInvokeRequired => false;
+
+        public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+        public string RuntimePlatform => Device.Android;
+
+        public void BeginInvokeOnMainThread(Action action) => action();
+
+        public Ticker CreateTicker() => new StoppedTicker();
+
+        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+        public string GetHash(string input) => GetMD5Hash(input);
+
+        public string GetMD5Hash(string input) =>
+            Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input))).ToLowerInvariant();
+
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+        {
+            switch (size)
+            {
+                case NamedSize.Micro: return 10;
+                case NamedSize.Small: return 12;
+                case NamedSize.Large: return 22;
+                case NamedSize.Header: return 28;
+                case NamedSize.Title: return 24;
+                default: return 14;
+            }
+        }
+
+        public Color GetNamedColor(string name) => Color.Default;
+
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
+            throw new NotSupportedException("The stand-in phone has no network.");
+
+        public IIsolatedStorageFile GetUserStoreForApplication() =>
+            throw new NotSupportedException("The stand-in phone has no isolated storage.");
+
+        public void OpenUriAction(Uri uri) => Console.WriteLine($"[phone] opens {uri}");
+
+        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        {
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                if (!callback())
+                    timer.Dispose();
+            }, null, interval, interval);
+        }
+
+        public void QuitApplication() { }
+
+        /// <summary>
+        /// Every view measures as one line of text on the fixed screen: 40 units high, and as
+        /// wide as the constraint allows up to 100.
+        /// </summary>
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
+            new SizeRequest(new Size(Math.Min(100, widthConstraint), Math.Min(40, heightConstraint)));
+    }
+
+    /// <summary>
+    /// A ticker that the system has switched off, so animations go straight to their end.
+    /// </summary>
+    internal class StoppedTicker : Ticker
+    {
+        public override bool SystemEnabled => false;
+
+        protected override void EnableTimer() { }
+
+        protected override void DisableTimer() { }
+    }
+
+    /// <summary>
+    /// A phone screen of fixed size.
+    /// </summary>
+    internal class ScreenInfo : DeviceInfo
+    {
+        public override Size PixelScreenSize => new Size(1080, 1920);
+
+        public override Size ScaledScreenSize => new Size(360, 640);
+
+        public override double ScalingFactor => 3;
+    }
+
+    internal class SystemResourcesProvider : ISystemResourcesProvider
+    {
+        public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+    }
+}
