@@ -87,11 +87,18 @@ namespace Stubs
                 return;
             _shown?.SendDisappearing();
             _shown = page;
+            // A renderer attaches a native view to each element, and the page then fills the
+            // screen.
+            foreach (var element in Descendants(page).OfType<VisualElement>().Concat(new[] { page }))
+                element.IsPlatformEnabled = true;
             var screen = Device.Info.ScaledScreenSize;
             page.Layout(new Rectangle(0, 0, screen.Width, screen.Height));
             page.SendAppearing();
             Print(page);
         }
+
+        private static IEnumerable<Element> Descendants(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
         private static void Print(Page page)
         {
