@@ -348,8 +348,8 @@ namespace EnglishVocabulary.Core.Game
         {
             for (var i = 0; i < items.Count; i++)
             {
-                // The upper bound of Next is exclusive, so the last index is never a swap target.
-                var swapIndex = new Random(Guid.NewGuid().GetHashCode()).Next(0, items.Count - 1);
+                // Each index is swapped with a random position across the whole list.
+                var swapIndex = new Random(Guid.NewGuid().GetHashCode()).Next(0, items.Count);
                 var tmpIndex = items[i];
                 items[i] = items[swapIndex];
                 items[swapIndex] = tmpIndex;

@@ -32,7 +32,7 @@ namespace EnglishVocabulary.Core.ViewModels
         private int _score;
 
         /// <summary>
-        /// A stepsCount of -1 means one step for every word; otherwise it must not exceed the
+        /// A stepsCount of -1 means one step for every word; any other value is capped at the
         /// number of words.
         /// </summary>
         public GuessOptionGameEngine(Category category, int stepsCount=-1)
@@ -205,7 +205,8 @@ namespace EnglishVocabulary.Core.ViewModels
             else
             {
                 // The first stepsCount words of the shuffled list are used, giving a random
-                // subset.
+                // subset; a category with fewer words gives one step a word.
+                _stepsCount = Math.Min(_stepsCount, allOptions.Count);
                 gameOptions = Enumerable.Range(0, _stepsCount).Select(x => allOptions[x]).ToList();
             }
 
