@@ -48,9 +48,9 @@ namespace EnglishVocabulary.Core.Models
             {
                 if (string.IsNullOrEmpty(_imageUrl))
                 {
-                    // The image name comes from the translation when there is one, otherwise from
-                    // the English text, so it changes with the language.
-                    string firstWord = string.IsNullOrEmpty(TranslatedText) ? OriginalText : TranslatedText;
+                    // The image name comes from the English text, so it is the same in every
+                    // language.
+                    string firstWord = OriginalText;
                     firstWord = firstWord.ToLower();
 
                     // Spaces, brackets, slashes and dashes become underscores, so "ice-cream
