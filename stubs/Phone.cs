@@ -12,6 +12,7 @@ namespace Stubs
 {
     public static class Phone
     {
+        private static Application _application;
         private static Page _shown;
 
         /// <summary>
@@ -33,6 +34,7 @@ namespace Stubs
         /// </summary>
         public static void LoadApplication(Application app)
         {
+            _application = app;
             _shown = null;
             Watch(app.MainPage);
             app.PropertyChanged += (_, e) =>
@@ -40,7 +42,7 @@ namespace Stubs
                 if (e.PropertyName == nameof(Application.MainPage))
                     Watch(app.MainPage);
             };
-            Show(app.MainPage);
+            Show();
         }
 
         /// <summary>
@@ -55,16 +57,16 @@ namespace Stubs
                     if (e.PropertyName == nameof(FlyoutPage.Detail))
                     {
                         Watch(flyout.Detail);
-                        Show(flyout);
+                        Show();
                     }
                 };
                 Watch(flyout.Detail);
             }
             else if (page is NavigationPage navigation)
             {
-                navigation.Pushed += (_, e) => Show(navigation);
-                navigation.Popped += (_, e) => Show(navigation);
-                navigation.PoppedToRoot += (_, e) => Show(navigation);
+                navigation.Pushed += (_, e) => Show();
+                navigation.Popped += (_, e) => Show();
+                navigation.PoppedToRoot += (_, e) => Show();
             }
         }
 
@@ -80,16 +82,17 @@ namespace Stubs
             return page;
         }
 
-        private static void Show(Page root)
+        private static void Show()
         {
+            var root = _application.MainPage;
             var page = Visible(root);
             if (page == _shown)
                 return;
             _shown?.SendDisappearing();
             _shown = page;
-            // A renderer attaches a native view to each element, and the page then fills the
+            // Renderers attach a native view to each element, and the page shown fills the
             // screen.
-            foreach (var element in Descendants(page).OfType<VisualElement>().Concat(new[] { page }))
+            foreach (var element in Descendants(root).OfType<VisualElement>().Concat(new[] { root }))
                 element.IsPlatformEnabled = true;
             var screen = Device.Info.ScaledScreenSize;
             page.Layout(new Rectangle(0, 0, screen.Width, screen.Height));

@@ -1,0 +1,135 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using EnglishVocabulary.Core.Models;
+using EnglishVocabulary.Core.ViewModels;
+using EnglishVocabulary.Core.Views;
+using Stubs;
+using Xamarin.Forms;
+using Xunit;
+
+namespace EnglishVocabulary.Tests
+{
+    public class LiteTests : AppTest
+    {
+        private const string Ad = "[ad] interstitial interstitial-unit is shown";
+        private const string Review = "--- Pictures Dictionary";
+
+        private void StartLite()
+        {
+            Start();
+            DependencyService.Get<AppSettings>().IsLite = true;
+            Main.ReInit();
+        }
+
+        private static int Count(string output, string text) => Regex.Matches(output, Regex.Escape(text)).Count;
+
+        private static void SaveScore(int score)
+        {
+            var settings = new UserSettingsViewModel { Score = score };
+            settings.Save();
+        }
+
+        private bool[] OpenCategories()
+        {
+            Click(Named<Button>(Shown, "ButtonGuessPicture"));
+            return ((CategoriesViewModel)Shown.BindingContext).Categories.Select(c => c.IsActive).ToArray();
+        }
+
+        [Fact]
+        public void LiteEditionKeepsAdsAndCartAndLocksLaterCategories()
+        {
+            Start();
+            Assert.False(Named<ImageButton>(Shown, "CartImage").IsVisible);
+            Assert.Empty(All<AdMobView>(Shown));
+
+            DependencyService.Get<AppSettings>().IsLite = true;
+            Main.ReInit();
+            Assert.True(Named<ImageButton>(Shown, "CartImage").IsVisible);
+            Assert.Equal("banner-unit", All<AdMobView>(Shown).Single().AdUnitId);
+
+            Assert.Equal(new[] { true, true, false }, OpenCategories());
+            var list = Named<ListView>(Shown, "ItemsListView");
+            Tap(list, 2);
+            Assert.Contains("--- Open category\n", Output.ToString());
+            Assert.IsType<CategoriesListPage>(Shown);
+            Answer("y");
+            Tap(list, 2);
+            Assert.IsType<PurchasePage>(Shown);
+
+            Menu(nameof(RulesPage));
+            Assert.Equal(0, Count(Output.ToString(), Ad));
+            Menu(nameof(AboutPage));
+            Assert.Equal(1, Count(Output.ToString(), Ad));
+        }
+
+        [Fact]
+        public void ALockedCategoryOpensAtItsScore()
+        {
+            StartLite();
+            SaveScore(19);
+            Assert.Equal(new[] { true, true, false }, OpenCategories());
+
+            Menu(nameof(StartPage));
+            SaveScore(20);
+            Assert.Equal(new[] { true, true, true }, OpenCategories());
+        }
+
+        [Fact]
+        public void InterstitialComesEveryFifthCountedPageChangeInLiteOnly()
+        {
+            StartLite();
+            Menu(nameof(StatisticsPage));
+            Menu(nameof(RulesPage));
+            Menu(nameof(StatisticsPage));
+            Menu(nameof(AboutPage));
+            Assert.Equal(0, Count(Output.ToString(), Ad));
+            Menu(nameof(RulesPage));
+            Assert.Equal(1, Count(Output.ToString(), Ad));
+            for (var i = 0; i < 4; i++)
+                Menu(i % 2 == 0 ? nameof(AboutPage) : nameof(RulesPage));
+            Assert.Equal(1, Count(Output.ToString(), Ad));
+            Menu(nameof(AboutPage));
+            Assert.Equal(2, Count(Output.ToString(), Ad));
+
+            DependencyService.Get<AppSettings>().IsLite = false;
+            for (var i = 0; i < 10; i++)
+                Menu(i % 2 == 0 ? nameof(RulesPage) : nameof(AboutPage));
+            Assert.Equal(2, Count(Output.ToString(), Ad));
+        }
+
+        [Fact]
+        public void ReviewAddOpensTheStoreAndIsNotAskedAgain()
+        {
+            Start();
+            for (var i = 0; i < 4; i++)
+                Menu(i % 2 == 0 ? nameof(RulesPage) : nameof(AboutPage));
+            Assert.DoesNotContain(Review, Output.ToString());
+
+            Answer("y");
+            Menu(nameof(RulesPage));
+            Assert.Contains(Review + "\n  If you like the application, please add a positive review.\n  [Add] (y) / [Later]\n", Output.ToString());
+            Assert.Contains($"[store] opens the page of {AppProvider.AppId}\n", Output.ToString());
+            Assert.True(Stored.IsRated);
+            Assert.IsType<RulesPage>(Shown);
+
+            for (var i = 0; i < 10; i++)
+                Menu(i % 2 == 0 ? nameof(AboutPage) : nameof(RulesPage));
+            Assert.Equal(1, Count(Output.ToString(), Review));
+        }
+
+        [Fact]
+        public void ReviewLaterIsAskedAgainAtTheNextRound()
+        {
+            Start();
+            for (var i = 0; i < 5; i++)
+                Menu(i % 2 == 0 ? nameof(RulesPage) : nameof(AboutPage));
+            Assert.Equal(1, Count(Output.ToString(), Review));
+            Assert.False(Stored.IsRated);
+            Assert.DoesNotContain("[store]", Output.ToString());
+
+            for (var i = 0; i < 5; i++)
+                Menu(i % 2 == 0 ? nameof(StartPage) : nameof(AboutPage));
+            Assert.Equal(2, Count(Output.ToString(), Review));
+        }
+    }
+}
