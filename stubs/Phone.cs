@@ -111,7 +111,8 @@ namespace Stubs
         }
 
         /// <summary>
-        /// The texts of the visible labels and buttons below an element, in the order of the page.
+        /// The texts of the visible labels and buttons below an element, in the order of the page; an
+        /// icon button shows its icon's file.
         /// </summary>
         private static IEnumerable<string> Texts(Element element)
         {
@@ -121,6 +122,8 @@ namespace Stubs
                 yield return label.FormattedText?.ToString() ?? label.Text;
             if (element is Button button)
                 yield return $"[{button.Text}]";
+            if (element is ImageButton icon && icon.Source is FileImageSource file)
+                yield return $"[{file.File}]";
             foreach (var child in ((IElementController)element).LogicalChildren)
                 foreach (var text in Texts(child))
                     yield return text;
