@@ -1,10 +1,8 @@
 // Stand-in for the phone's Xamarin.Forms platform layer (what Forms.Init installs on Android or
-// iOS): the main thread, timers, named sizes and the screen. It draws nothing.
+// iOS): the main thread, animations, sizes and the screen. It draws nothing.
 using System;
 using System.IO;
 using System.Reflection;
-using System.Security.Cryptography;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -27,45 +25,25 @@ namespace Stubs
 
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
-        public string GetHash(string input) => GetMD5Hash(input);
+        // One font size for all, as a phone with fixed settings.
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
 
-        public string GetMD5Hash(string input) =>
-            Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input))).ToLowerInvariant();
+        // The app does not use the members below.
+        public string GetHash(string input) => throw new NotSupportedException();
 
-        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
-        {
-            switch (size)
-            {
-                case NamedSize.Micro: return 10;
-                case NamedSize.Small: return 12;
-                case NamedSize.Large: return 22;
-                case NamedSize.Header: return 28;
-                case NamedSize.Title: return 24;
-                default: return 14;
-            }
-        }
+        public string GetMD5Hash(string input) => throw new NotSupportedException();
 
-        public Color GetNamedColor(string name) => Color.Default;
+        public Color GetNamedColor(string name) => throw new NotSupportedException();
 
-        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
-            throw new NotSupportedException("The stand-in phone has no network.");
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
 
-        public IIsolatedStorageFile GetUserStoreForApplication() =>
-            throw new NotSupportedException("The stand-in phone has no isolated storage.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
 
-        public void OpenUriAction(Uri uri) => Console.WriteLine($"[phone] opens {uri}");
+        public void OpenUriAction(Uri uri) => throw new NotSupportedException();
 
-        public void StartTimer(TimeSpan interval, Func<bool> callback)
-        {
-            Timer timer = null;
-            timer = new Timer(_ =>
-            {
-                if (!callback())
-                    timer.Dispose();
-            }, null, interval, interval);
-        }
+        public void StartTimer(TimeSpan interval, Func<bool> callback) => throw new NotSupportedException();
 
-        public void QuitApplication() { }
+        public void QuitApplication() => throw new NotSupportedException();
 
         /// <summary>
         /// Every view measures as one line of text on the fixed screen: 40 units high, and as

@@ -95,5 +95,19 @@ namespace EnglishVocabulary.Tests
             Assert.Equal(1, Stored.IncorrectAnswers);
             Assert.True(Named<ImageButton>(page, "ButtonSpeak").IsVisible);
         }
+
+        [Fact]
+        public void OptionsShowTheirTranslationOnceAnswered()
+        {
+            Start();
+            Named<Picker>(Main.Flyout, "PickerLanguage").SelectedIndex = 6;
+            var page = Open("ButtonGuessWord", 0);
+            var step = Step(page);
+
+            Assert.All(step.Options, o => Assert.Equal(o.Word.OriginalText, o.OptionText));
+            Pick(page, Right(step));
+            Assert.All(step.Options, o => Assert.Equal(o.Word.OriginalText + "\n" + o.Word.TranslatedText, o.OptionText));
+            Assert.All(step.Options, o => Assert.NotEmpty(o.Word.TranslatedText));
+        }
     }
 }
