@@ -31,11 +31,12 @@ namespace EnglishVocabulary.Tests
             Environment.SetEnvironmentVariable("HOME", _home);
             Console.SetOut(Output);
             Console.SetIn(new StringReader(""));
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         }
 
-        protected void Start()
+        /// <summary>Starts the app on a device of that culture; by default one of no language.</summary>
+        protected void Start(string culture = "")
         {
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
             Phone.Init();
             App = new App();
             Phone.LoadApplication(App);

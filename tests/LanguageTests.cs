@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using EnglishVocabulary.Core.Models;
@@ -40,8 +39,7 @@ namespace EnglishVocabulary.Tests
         [Fact]
         public void SupportedDeviceCultureIsTakenAtFirstStart()
         {
-            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
-            Start();
+            Start("ru-RU");
 
             Assert.Equal("RU", Stored.Lang);
             Assert.Equal("Начать обучение", Shown.Title);
