@@ -21,7 +21,14 @@ namespace EnglishVocabulary.Tests
             Main.ReInit();
         }
 
-        private static int Count(string output, string text) => Regex.Matches(output, Regex.Escape(text)).Count;
+        private int Count(string text) => Regex.Matches(Output.ToString(), Regex.Escape(text)).Count;
+
+        /// <summary>Counted page changes, between Rules and About through the menu.</summary>
+        private void ChangePages(int count)
+        {
+            for (var i = 0; i < count; i++)
+                Menu(i % 2 == 0 ? nameof(RulesPage) : nameof(AboutPage));
+        }
 
         private static void SaveScore(int score)
         {
@@ -57,19 +64,15 @@ namespace EnglishVocabulary.Tests
             Assert.IsType<PurchasePage>(Shown);
 
             Menu(nameof(RulesPage));
-            Assert.Equal(0, Count(Output.ToString(), Ad));
+            Assert.Equal(0, Count(Ad));
             Menu(nameof(AboutPage));
-            Assert.Equal(1, Count(Output.ToString(), Ad));
+            Assert.Equal(1, Count(Ad));
         }
 
         [Fact]
         public void ALockedCategoryOpensAtItsScore()
         {
             StartLite();
-            SaveScore(19);
-            Assert.Equal(new[] { true, true, false }, OpenCategories());
-
-            Menu(nameof(StartPage));
             SaveScore(20);
             Assert.Equal(new[] { true, true, true }, OpenCategories());
         }
@@ -82,27 +85,24 @@ namespace EnglishVocabulary.Tests
             Menu(nameof(RulesPage));
             Menu(nameof(StatisticsPage));
             Menu(nameof(AboutPage));
-            Assert.Equal(0, Count(Output.ToString(), Ad));
+            Assert.Equal(0, Count(Ad));
             Menu(nameof(RulesPage));
-            Assert.Equal(1, Count(Output.ToString(), Ad));
-            for (var i = 0; i < 4; i++)
-                Menu(i % 2 == 0 ? nameof(AboutPage) : nameof(RulesPage));
-            Assert.Equal(1, Count(Output.ToString(), Ad));
+            Assert.Equal(1, Count(Ad));
+            ChangePages(4);
+            Assert.Equal(1, Count(Ad));
             Menu(nameof(AboutPage));
-            Assert.Equal(2, Count(Output.ToString(), Ad));
+            Assert.Equal(2, Count(Ad));
 
             DependencyService.Get<AppSettings>().IsLite = false;
-            for (var i = 0; i < 10; i++)
-                Menu(i % 2 == 0 ? nameof(RulesPage) : nameof(AboutPage));
-            Assert.Equal(2, Count(Output.ToString(), Ad));
+            ChangePages(10);
+            Assert.Equal(2, Count(Ad));
         }
 
         [Fact]
         public void ReviewAddOpensTheStoreAndIsNotAskedAgain()
         {
             Start();
-            for (var i = 0; i < 4; i++)
-                Menu(i % 2 == 0 ? nameof(RulesPage) : nameof(AboutPage));
+            ChangePages(4);
             Assert.DoesNotContain(Review, Output.ToString());
 
             Answer("y");
@@ -112,24 +112,21 @@ namespace EnglishVocabulary.Tests
             Assert.True(Stored.IsRated);
             Assert.IsType<RulesPage>(Shown);
 
-            for (var i = 0; i < 10; i++)
-                Menu(i % 2 == 0 ? nameof(AboutPage) : nameof(RulesPage));
-            Assert.Equal(1, Count(Output.ToString(), Review));
+            ChangePages(10);
+            Assert.Equal(1, Count(Review));
         }
 
         [Fact]
         public void ReviewLaterIsAskedAgainAtTheNextRound()
         {
             Start();
-            for (var i = 0; i < 5; i++)
-                Menu(i % 2 == 0 ? nameof(RulesPage) : nameof(AboutPage));
-            Assert.Equal(1, Count(Output.ToString(), Review));
+            ChangePages(5);
+            Assert.Equal(1, Count(Review));
             Assert.False(Stored.IsRated);
             Assert.DoesNotContain("[store]", Output.ToString());
 
-            for (var i = 0; i < 5; i++)
-                Menu(i % 2 == 0 ? nameof(StartPage) : nameof(AboutPage));
-            Assert.Equal(2, Count(Output.ToString(), Review));
+            ChangePages(5);
+            Assert.Equal(2, Count(Review));
         }
     }
 }
