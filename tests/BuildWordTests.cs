@@ -117,17 +117,24 @@ namespace EnglishVocabulary.Tests
         }
 
         [Fact]
-        public void StepsOfATwoWordCategoryComeInEitherOrder()
+        public void StepsOfATwoWordCategoryComeInEitherOrderAndOneShortWordStillFillsThePool()
         {
             OpenGame(2);
+            var category = Step.CorrectOption.Category;
             var documents = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             using (var db = new SQLiteConnection(Path.Combine(documents, "Words.db3")))
+            {
                 db.Execute("UPDATE Word SET CategoryId = 1 WHERE CategoryId = 3 AND EN NOT IN (?, ?)", "red", "blue");
 
-            var firstWords = new HashSet<string>();
-            for (var i = 0; i < 30; i++)
-                firstWords.Add(new Core.Game.BuildWordGameEngine(Step.CorrectOption.Category).InitGame().CorrectOption.Word.OriginalText);
-            Assert.Equal(new[] { "blue", "red" }, firstWords.OrderBy(w => w));
+                var firstWords = new HashSet<string>();
+                for (var i = 0; i < 30; i++)
+                    firstWords.Add(new Core.Game.BuildWordGameEngine(category).InitGame().CorrectOption.Word.OriginalText);
+                Assert.Equal(new[] { "blue", "red" }, firstWords.OrderBy(w => w));
+
+                db.Execute("UPDATE Word SET CategoryId = 1 WHERE EN = ?", "blue");
+            }
+            var pool = new Core.Game.BuildWordGameEngine(category).InitGame().MixedLetters.Select(l => l.Text);
+            Assert.Equal("DDEERRR", string.Concat(pool.OrderBy(l => l)));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EnglishVocabulary.Core.Models;
@@ -44,6 +45,7 @@ namespace EnglishVocabulary.Tests
             Assert.Equal("RU", Stored.Lang);
             Assert.Equal("Начать обучение", Shown.Title);
             Assert.Equal(1, Named<Picker>(Main.Flyout, "PickerLanguage").SelectedIndex);
+            Assert.Equal(2, new HashSet<Language> { new Language("EN"), new Language("EN"), new Language("") }.Count);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.Linq;
 using EnglishVocabulary.Core.ViewModels;
 using EnglishVocabulary.Core.Views;
@@ -27,6 +28,10 @@ namespace EnglishVocabulary.Tests
             Assert.Equal(new[] { "bear", "cat", "cow", "dog", "duck", "frog", "horse", "lion", "mouse", "pig", "rabbit", "sheep" },
                 words.Select(w => w.Word.OriginalText));
             Assert.All(words, w => Assert.True(w.IsExpanded));
+            NotifyCollectionChangedEventArgs added = null;
+            words.CollectionChanged += (sender, e) => added = e;
+            ((WordsListViewModel)page.BindingContext).LoadWordsCommand.Execute(null);
+            Assert.Equal((0, 12), (added.NewStartingIndex, added.NewItems.Count));
 
             Activate(page, "Collapse All");
             Assert.All(words, w => Assert.False(w.IsExpanded));

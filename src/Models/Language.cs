@@ -31,8 +31,8 @@ namespace EnglishVocabulary.Core.Models
         public override int GetHashCode()
         {
             // Primary and Secondary are null for an empty tag, and Secondary is null without a
-            // dash, so this throws in those cases.
-            return Full.GetHashCode() ^ Primary.GetHashCode() ^ Secondary.GetHashCode();
+            // dash; a null part counts as 0.
+            return (Full?.GetHashCode() ?? 0) ^ (Primary?.GetHashCode() ?? 0) ^ (Secondary?.GetHashCode() ?? 0);
         }
 
         private void InitLanguages(string fullLang)

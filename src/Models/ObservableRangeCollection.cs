@@ -43,18 +43,18 @@ namespace EnglishVocabulary.Core.Models
         {
             // The index is taken before inserting so the event reports where the new items start.
             int index = Count;
+            var list = range.ToList();
             CheckReentrancy();
             // The cast relies on the base collection storing its items in a List<T>.
             var items = (List<T>)Items;
             // All items are inserted at once, so only one set of change notifications is raised
             // instead of one per item.
-            items.InsertRange(index, range);
+            items.InsertRange(index, list);
 
             OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
             OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-            // The Add event passes the range itself, so a lazy sequence is enumerated again by
-            // handlers.
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, range, index - 1));
+            // The Add event passes the inserted items as a list, so handlers see each of them once.
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, list, index));
         }
 
         public void Reset(IEnumerable<T> range)

@@ -50,8 +50,8 @@ namespace EnglishVocabulary.Core.Views
         {
             Content.ScaleTo(minScale, 250, Easing.CubicInOut);            
             Content.TranslateTo(0.5, 0.5, 250, Easing.CubicInOut);
-            Content.TranslationX = 0.5;
-            Content.TranslationY = 0.5;
+            _x = Content.TranslationX = 0.5;
+            _y = Content.TranslationY = 0.5;
             Content.AnchorX = 0.5;
             Content.AnchorY = 0.5;
         }
