@@ -250,8 +250,8 @@ namespace EnglishVocabulary.Core.Game
             var letters = correctOption.Word.OriginalText;
             var lettersCount = letters.Count();
             // The pool always holds _lettersMaxCount (7) tiles: the word's letters and then
-            // fillers from _additionalLetters at the same positions, wrapping round when it is shorter
-            // than the pool. A 4-letter word takes fillers 4 to 6.
+            // fillers from _additionalLetters at the same positions, wrapping round when it is
+            // shorter than the pool. A 4-letter word takes fillers 4 to 6.
             for (var i = 0; i < _lettersMaxCount; i++)
             {
                 var optionText = _additionalLetters[i % _additionalLetters.Length].ToString();
