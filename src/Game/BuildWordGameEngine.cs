@@ -84,11 +84,10 @@ namespace EnglishVocabulary.Core.Game
             {
                 var selectedLetterIndex = _currentStep.Letters.IndexOf(selectedLetter);
                 var lettersCount = _currentStep.Letters.Count();
-                // True for the last answer slot; only the last filled slot can be sent back, so
-                // letters leave in reverse order.
-                var isFirst = selectedLetterIndex == lettersCount - 1;
+                // Only the last filled slot can be sent back, so letters leave in reverse order.
+                var isLast = selectedLetterIndex == lettersCount - 1;
 
-                if (isFirst || _currentStep.Letters[selectedLetterIndex + 1].IsEmpty)
+                if (isLast || _currentStep.Letters[selectedLetterIndex + 1].IsEmpty)
                 {
                     // A placed letter's Index points to the pool slot it came from, so the swap
                     // returns it there.
@@ -349,9 +348,9 @@ namespace EnglishVocabulary.Core.Game
             {
                 // Each index is swapped with a random position across the whole list.
                 var swapIndex = new Random(Guid.NewGuid().GetHashCode()).Next(0, items.Count);
-                var tmpIndex = items[i];
+                var tmpItem = items[i];
                 items[i] = items[swapIndex];
-                items[swapIndex] = tmpIndex;
+                items[swapIndex] = tmpItem;
             }
         }
     }

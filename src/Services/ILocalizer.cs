@@ -11,7 +11,7 @@ namespace EnglishVocabulary.Core.Services
 
         Word Localize(Word word, Language language);
 
-        Category Localize(Category word, Language language);
+        Category Localize(Category category, Language language);
 
     }
 }

@@ -100,10 +100,10 @@ namespace EnglishVocabulary.Core.Services
         /// The language code is used as a property name by reflection, so each code must match a
         /// property on T, or GetValue throws on the null PropertyInfo.
         /// </summary>
-        private string GetText<T>(string lang, T word, bool toLower=false)
+        private string GetText<T>(string lang, T item, bool toLower=false)
         {
-            PropertyInfo language = typeof(T).GetProperty(lang);
-            var text = language.GetValue(word);
+            PropertyInfo property = typeof(T).GetProperty(lang);
+            var text = property.GetValue(item);
             if (text == null) return null;
 
             if (toLower)

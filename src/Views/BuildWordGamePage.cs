@@ -122,12 +122,12 @@ namespace EnglishVocabulary.Core.Views
 
             // This trigger restores the normal colour when a letter's State returns to Default,
             // which the Correct trigger alone would not undo.
-            var defaultrigger = new DataTrigger(typeof(Button));
-            defaultrigger.Binding = new Binding { Path = "State" };
-            defaultrigger.Value = State.Default;
+            var defaultTrigger = new DataTrigger(typeof(Button));
+            defaultTrigger.Binding = new Binding { Path = "State" };
+            defaultTrigger.Value = State.Default;
             var defaultSetter = new Setter { Property = VisualElement.BackgroundColorProperty, Value = (Color)Application.Current.Resources["ButtonBackColor"] };
-            defaultrigger.Setters.Add(defaultSetter);
-            button.Triggers.Add(defaultrigger);
+            defaultTrigger.Setters.Add(defaultSetter);
+            button.Triggers.Add(defaultTrigger);
         }
 
         private async void ButtonLetterOnClicked(object sender, EventArgs e)

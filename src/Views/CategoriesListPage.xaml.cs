@@ -64,9 +64,9 @@ namespace EnglishVocabulary.Core.Views
             {
                 // The accept button is Buy and the cancel button is Play, so true means the user
                 // chose to buy.
-                var d = await DisplayAlert(_unlockCategotyCaption, _unlockCategotyText, _unlockCategotyButtonBuyText, _unlockCategotyTextButtonPlayText);
+                var buy = await DisplayAlert(_unlockCategotyCaption, _unlockCategotyText, _unlockCategotyButtonBuyText, _unlockCategotyTextButtonPlayText);
 
-                if (d)
+                if (buy)
                 {
                     await MainPage.NavigateToPage(new NavigationPage(new PurchasePage()));
                 }

@@ -145,11 +145,11 @@ namespace EnglishVocabulary.Core.Views
 
 		void Localize()
 		{
-			ILocalizer Localizer = DependencyService.Get<ILocalizer>();
-			_addReviewButtonLaterText = Localizer.GetString("MainPage._addReviewButtonLaterText");
-			_addReviewButtonOkText = Localizer.GetString("MainPage._addReviewButtonOkText");
-			_addReviewCaption = Localizer.GetString("MainPage._addReviewCaption");
-			_addReviewText = Localizer.GetString("MainPage._addReviewText");
+			ILocalizer localizer = DependencyService.Get<ILocalizer>();
+			_addReviewButtonLaterText = localizer.GetString("MainPage._addReviewButtonLaterText");
+			_addReviewButtonOkText = localizer.GetString("MainPage._addReviewButtonOkText");
+			_addReviewCaption = localizer.GetString("MainPage._addReviewCaption");
+			_addReviewText = localizer.GetString("MainPage._addReviewText");
 		}
 
 
