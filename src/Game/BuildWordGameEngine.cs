@@ -169,7 +169,7 @@ namespace EnglishVocabulary.Core.Game
             ChangeUserScore(-1);
 
             CheckIsAnswered();
-            UpdateProgress(currentStep as BuildStepViewModel);
+            UpdateProgress(buildStepViewModel);
         }
 
         private void CheckIsAnswered()
@@ -232,8 +232,7 @@ namespace EnglishVocabulary.Core.Game
             // Hint depth applies to one step only.
             _helpNumber = 0;
             var step = _gameSteps[stepIndex];
-            var stepDescription = $"{(stepIndex + 1)}/{_stepsCount}";
-            step.StepDescription = stepDescription;
+            step.StepDescription = $"{(stepIndex + 1)}/{_stepsCount}";
             UpdateProgress(step);
             _currentStep = step;
             _currentStepIndex = stepIndex;
@@ -271,14 +270,13 @@ namespace EnglishVocabulary.Core.Game
             foreach (var letter in buildStepMixedLetters)
                 letter.Index = j++;
 
-            var gameStep = new BuildStepViewModel
+            return new BuildStepViewModel
             {
                 Letters = buildStepLetters,
                 MixedLetters = buildStepMixedLetters,
                 CorrectOption = correctOption,
                 StepDescription = stepDescription
             };
-            return gameStep;
         }
 
         private void InitGameSteps(IList<OptionViewModel> allOptions)
@@ -300,8 +298,7 @@ namespace EnglishVocabulary.Core.Game
             // Must run before the steps are built, because CreateStep reads _additionalLetters.
             InitAdditionalLetters(stepOptions);
 
-            var gameSteps = stepOptions.Select(option => CreateStep(option));
-            _gameSteps = gameSteps.ToList();
+            _gameSteps = stepOptions.Select(option => CreateStep(option)).ToList();
         }
 
         private void InitAdditionalLetters(List<OptionViewModel> options)

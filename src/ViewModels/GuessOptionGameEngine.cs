@@ -131,8 +131,7 @@ namespace EnglishVocabulary.Core.ViewModels
         private GuessStepViewModel GoToStep(int stepIndex)
         {
             var step = _gameSteps[stepIndex];
-            var stepDescription = $"{stepIndex + 1}/{_stepsCount}";
-            step.StepDescription = stepDescription;
+            step.StepDescription = $"{stepIndex + 1}/{_stepsCount}";
 
             UpdateProgress(step);
 
@@ -175,14 +174,12 @@ namespace EnglishVocabulary.Core.ViewModels
             mixedOptions.Add(correctOption);
             // This placeholder text is replaced in GoToStep when the step is shown.
             var stepDescription = $"{_currentStepIndex}/{_stepsCount}";
-            var step = new GuessStepViewModel
+            return new GuessStepViewModel
             {
                 Options = options,
                 CorrectOption = correctOption,
                 StepDescription = stepDescription
             };
-
-            return step;
         }
 
         private void InitOptionText(OptionViewModel option, bool isAnswered = false)

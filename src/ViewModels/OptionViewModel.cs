@@ -68,14 +68,13 @@ namespace EnglishVocabulary.Core.ViewModels
         /// </summary>
         internal OptionViewModel Clone()
         {
-            var c = new OptionViewModel
+            return new OptionViewModel
             {
                 Word = this.Word,
                 Category = this.Category,
                 State = this.State,
                 OptionText = this.OptionText,
             };
-            return c;
         }
     }
 }

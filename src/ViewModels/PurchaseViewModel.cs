@@ -23,8 +23,7 @@ namespace EnglishVocabulary.Core.ViewModels
         private void OpenProVersion()
         {
             var appProvider = DependencyService.Get<IAppProvider>();
-            var proAppId = appProvider.GetAppProId();
-            appProvider.GoToAppInStore(proAppId);
+            appProvider.GoToAppInStore(appProvider.GetAppProId());
         }
     }
 }

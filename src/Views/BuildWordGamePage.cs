@@ -26,8 +26,7 @@ namespace EnglishVocabulary.Core.Views
             RemoveAd();
 
             _gameEngine = new BuildWordGameEngine(category, -1);
-            var first = _gameEngine.InitGame();
-            LoadStep(first);
+            LoadStep(_gameEngine.InitGame());
         }
 
         private void LoadStep(BuildStepViewModel step)
@@ -50,14 +49,12 @@ namespace EnglishVocabulary.Core.Views
 
         private void ButtonNextOnClicked(object sender, EventArgs e)
         {
-            var step = _gameEngine.GoToNextStep();
-            LoadStep(step);
+            LoadStep(_gameEngine.GoToNextStep());
         }
 
         private void ButtonPrevOnClicked(object sender, EventArgs e)
         {
-            var step = _gameEngine.GoToPrevStep();
-            LoadStep(step);
+            LoadStep(_gameEngine.GoToPrevStep());
         }
 
         private async void ButtonSpeakOnClicked(object sender, EventArgs e)

@@ -23,7 +23,7 @@ namespace EnglishVocabulary.Core.Views
         /// </summary>
         private MainPage MainPage
         {
-            get { return (Xamarin.Forms.Application.Current.MainPage as MainPage); }
+            get { return Xamarin.Forms.Application.Current.MainPage as MainPage; }
         }
 
         public GuessPictureGamePage(Models.Category category, GuessGameType type)
@@ -37,8 +37,7 @@ namespace EnglishVocabulary.Core.Views
             this.RemoveAd();
 
             _gameEngine = new GuessOptionGameEngine(category, 20);
-            var step = _gameEngine.InitGame();
-            this.BindingContext = step;
+            this.BindingContext = _gameEngine.InitGame();
 
             this.InitControls();
 
@@ -91,7 +90,7 @@ namespace EnglishVocabulary.Core.Views
 
         async void ImageOnTapped(object sender, EventArgs e)
         {
-            var control = (sender as Xamarin.Forms.Image);
+            var control = sender as Xamarin.Forms.Image;
             // Index 0 is also the fallback: a tap from any view other than the four images answers
             // option 0.
             int imageIndex = 0;

@@ -24,8 +24,7 @@ namespace EnglishVocabulary.Core.Views
             RemoveAd();
 
             _gameEngine = new GuessOptionGameEngine(category, 20);
-            var gameStep = _gameEngine.InitGame();
-            BindingContext = gameStep;
+            BindingContext = _gameEngine.InitGame();
 
             SetButtonSpeakVisibility();
         }
@@ -70,7 +69,7 @@ namespace EnglishVocabulary.Core.Views
             if (button == Button2) buttonIndex = 2;
             if (button == Button3) buttonIndex = 3;
 
-            var step = (BindingContext as GuessStepViewModel);
+            var step = BindingContext as GuessStepViewModel;
             _gameEngine.HandleStep(step.Options[buttonIndex]);
 
             if (_gameEngine.IsCompleted())
@@ -80,7 +79,7 @@ namespace EnglishVocabulary.Core.Views
 
         private async void ImageOnTapped(object sender, EventArgs e)
         {
-            var step = (BindingContext as GuessStepViewModel);
+            var step = BindingContext as GuessStepViewModel;
             await Navigation.PushAsync(new ImageViewerPage(new ImageViewerViewModel(step.CorrectOption.Word)));
         }
 

@@ -65,8 +65,7 @@ namespace EnglishVocabulary.Core.Views
 			if (!_menuPages.ContainsKey(page))
 				return;
 
-			var newPage = _menuPages[page];
-			await NavigateToPage(newPage);
+			await NavigateToPage(_menuPages[page]);
 		}
 
 		public async Task NavigateToPage(NavigationPage newPage)
