@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -14,12 +15,16 @@ namespace Stubs
     {
         private static Application _application;
         private static Page _shown;
+        private static MainThread _mainThread;
 
         /// <summary>
-        /// What Forms.Init does on a phone, and the documents folder that a phone always has.
+        /// What Forms.Init does on a phone, with its main thread, and the documents folder that a
+        /// phone always has.
         /// </summary>
         public static void Init()
         {
+            _mainThread = new MainThread();
+            SynchronizationContext.SetSynchronizationContext(_mainThread);
             Device.PlatformServices = new PlatformServices();
             Device.Info = new ScreenInfo();
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
@@ -27,6 +32,12 @@ namespace Stubs
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(Phone), Page.AlertSignalName, (_, alert) => Ask(alert));
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
         }
+
+        /// <summary>
+        /// Lets the main thread run what the app's handlers left for it, as a phone does between
+        /// the user's touches.
+        /// </summary>
+        public static void Settle() => _mainThread.Settle();
 
         /// <summary>
         /// Shows the application's main page as a renderer would, and follows it while it

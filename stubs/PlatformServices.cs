@@ -1,6 +1,7 @@
 // Stand-in for the phone's Xamarin.Forms platform layer (what Forms.Init installs on Android or
 // iOS): the main thread, animations, sizes and the screen. It draws nothing.
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -51,6 +52,40 @@ namespace Stubs
         /// </summary>
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
             new SizeRequest(new Size(Math.Min(100, widthConstraint), Math.Min(40, heightConstraint)));
+    }
+
+    /// <summary>
+    /// The phone's main thread loop. What an await hands back to it, such as the rest of a tap's
+    /// handler after a delay, waits in a queue and runs on the thread that started the phone when
+    /// that thread settles, one piece at a time, as on a phone's UI thread.
+    /// </summary>
+    internal class MainThread : SynchronizationContext
+    {
+        private readonly BlockingCollection<(SendOrPostCallback Callback, object State)> _queue =
+            new BlockingCollection<(SendOrPostCallback, object)>();
+
+        // Async void handlers started on the main thread that have not ended yet.
+        private int _running;
+
+        public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
+
+        public override void OperationStarted() => Interlocked.Increment(ref _running);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref _running);
+
+        /// <summary>
+        /// Runs what is queued until every handler has ended; a handler that waits longer than
+        /// ten seconds for something is left waiting.
+        /// </summary>
+        public void Settle()
+        {
+            while (Volatile.Read(ref _running) > 0 || _queue.Count > 0)
+            {
+                if (!_queue.TryTake(out var work, TimeSpan.FromSeconds(10)))
+                    return;
+                work.Callback(work.State);
+            }
+        }
     }
 
     /// <summary>

@@ -53,21 +53,32 @@ namespace EnglishVocabulary.Tests
         protected static T Named<T>(Element page, string name) where T : Element =>
             page.FindByName<T>(name);
 
-        protected static void Click(Element button) => ((IButtonController)button).SendClicked();
+        protected static void Click(Element button)
+        {
+            ((IButtonController)button).SendClicked();
+            Phone.Settle();
+        }
 
         protected static void Answer(string line) => Console.SetIn(new StringReader(line + "\n"));
 
-        protected static void Tap(ListView list, int index) =>
+        protected static void Tap(ListView list, int index)
+        {
             list.NotifyRowTapped(index, ((ITemplatedItemsView<Cell>)list).TemplatedItems[index]);
+            Phone.Settle();
+        }
 
         protected static void Tap(View view)
         {
             foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
                 tap.SendTapped(view);
+            Phone.Settle();
         }
 
-        protected static void Activate(Page page, string toolbarItem) =>
+        protected static void Activate(Page page, string toolbarItem)
+        {
             ((IMenuItemController)page.ToolbarItems.Single(t => t.Text == toolbarItem)).Activate();
+            Phone.Settle();
+        }
 
         protected static IEnumerable<T> All<T>(Element root)
         {
